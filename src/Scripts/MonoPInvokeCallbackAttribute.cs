@@ -1,0 +1,6 @@
+public sealed class MonoPInvokeCallbackAttribute : System.Attribute
+{
+    public MonoPInvokeCallbackAttribute(System.Type type)
+    {
+    }
+}
