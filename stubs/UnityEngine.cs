@@ -384,7 +384,7 @@ namespace UnityEngine
     public static class Engine
     {
         public const float frameTime = 0.02f;
-        public static double time { get; private set; }
+        private static double time;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();

@@ -40,11 +40,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
     }
 
     public struct Vector3Int
@@ -56,11 +51,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
             this.z = z;
-        }
-
-        public override string ToString()
-        {
-            return string.Format("({0}, {1}, {2})", x, y, z);
         }
     }
 
@@ -120,10 +110,5 @@ namespace UnityEngine
         public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
         public static Color cyan { get { return new Color(0, 1, 1); } }
         public static Color magenta { get { return new Color(1, 0, 1); } }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 }

@@ -178,6 +178,8 @@ public class JobTests : GameTest
         Assert.NotNull(GameObject.Find("ButtonNewGame"));
         Assert.True(gm.emo_win[0].activeSelf);
         Assert.True(gm.emo_lose[1].activeSelf);
+        Assert.True(GameObject.Find("Avatar0").GetComponent<Animator>().GetBool("isWin"));
+        Assert.True(GameObject.Find("Avatar1").GetComponent<Animator>().GetBool("isLose"));
         Assert.True(Playing("SE_Win"));
 
         //同点なら1点上げてサドンデス
@@ -250,6 +252,12 @@ public class JobTests : GameTest
         Assert.True(tracks[1].paused);
         music.Music_Pause();
         Assert.False(tracks[1].paused);
+        music.Music_Pause_Check(true);
+        Assert.True(tracks[1].paused);
+        music.Music_Stop();
+        Assert.DoesNotContain(tracks, t => t.playing);
+        music.Music_ReStart();
+        Assert.True(tracks[1].playing);
 
         music.Music_MuteSetting();
         Assert.All(tracks, t => Assert.Equal(0, t.volume));
