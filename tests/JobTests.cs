@@ -11,11 +11,16 @@ using TileType = MapGenerator.TileType;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J01_Boot_SavesJapaneseAndLoadsGameMainKeepingSound()
+    public void J01_Boot_KeepsLanguageAndLoadsGameMainKeepingSound()
     {
+        Assert.Equal(0, GameSetting.Load_Language());
+        //選んだ言語は次の起動でも残る
         GameSetting.Save_Language(1);
         Boot();
-        Assert.Equal(0, GameSetting.Load_Language());
+        Assert.Equal(1, GameSetting.Load_Language());
+        Assert.NotNull(GameObject.Find("TextEN"));
+        Assert.True(GameObject.Find("ToggleEN").GetComponent<Toggle>().isOn);
+        Assert.False(GameObject.Find("ToggleJP").GetComponent<Toggle>().isOn);
         Assert.False(GameObject.Find("LoadManager").GetComponent<LoadManager>().panelFirstSetting.activeSelf);
         Engine.Advance(0.06f);
         Assert.Null(GameObject.Find("GameManager"));
@@ -144,6 +149,20 @@ public class JobTests : GameTest
         Assert.Equal(score, gm.pl_score[0]);
         Assert.Equal(item == TileType.BLOCK_REVERSE, gm.isReverse);
         Assert.Equal(item == TileType.BLOCK_REVERSE, gm.image_isReverse.activeSelf);
+    }
+
+    [Fact]
+    public void J08_ReverseWithTwoSkips_StaysInTurnOrder()
+    {
+        StartGame(3, 6, 6);
+        ClearBoard();
+        Place(At(4, 1), TileType.BLOCK_REVERSE);
+        Place(At(4, 2), TileType.BLOCK_SKIP);
+        Place(At(4, 3), TileType.BLOCK_SKIP);
+        //CPUの読みも同じ番になる
+        Assert.Equal(2, map.Cal_NextPlayerNumber(0, 3, 5, false));
+        RotR_Sort(1.0f);
+        Assert.Equal(2, gm.pl_turn);
     }
 
     [Fact]

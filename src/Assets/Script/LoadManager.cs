@@ -18,7 +18,8 @@ public class LoadManager : MonoBehaviour
     void Start()
     {
         
-        language_select=0;
+        language_select=GameSetting.Load_Language();
+        SetToggle(language_select);
         SetTextLanguage(language_select);
 
         GameSetting.Save_Language(language_select);

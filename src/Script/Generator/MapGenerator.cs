@@ -139,7 +139,7 @@ public class MapGenerator : MonoBehaviour
         int n = 1;
         if (skipCount > 0) n = skipCount * 2;
         if (!isReverse) return (checkPL + n) % pl_num;
-        return (checkPL + pl_num - n) % pl_num;
+        return (checkPL + pl_num - n % pl_num) % pl_num;
     }
 
     /// <summary>

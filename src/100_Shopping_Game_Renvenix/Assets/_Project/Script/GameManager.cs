@@ -986,7 +986,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                pl_turn += (pl_num - n);
+                pl_turn += (pl_num - n % pl_num);
                 pl_turn %= pl_num;
             }
 
