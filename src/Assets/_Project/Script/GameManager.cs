@@ -538,14 +538,10 @@ public class GameManager : MonoBehaviour
         float[] ers = new float[6];
         for (int i = 0; i < 6; i++)
         {
-            List<int> single = new List<int>();
-            single.Add(i);
-            List<int> ctr = single;
+            List<int> ctr = new List<int> { i };
 
-            float evaluationValue_one;
-            if (i == ((6 - backDir) % 6)) evaluationValue_one = -1;
-            else evaluationValue_one = Check_Evaluation(ctr, pl_score, clearScore, checkPL, nextPls[i]);
-            ers[i] = evaluationValue_one;
+            if (i == ((6 - backDir) % 6)) ers[i] = -1;
+            else ers[i] = Check_Evaluation(ctr, pl_score, clearScore, checkPL, nextPls[i]);
         }
         for (int i = 0; i < ers.Length; i++)
         {
@@ -553,38 +549,37 @@ public class GameManager : MonoBehaviour
         }
 
         //6×6の評価マトリクスを生成
-        bool[,] WhoCheck = new bool[6,6];
+        bool[,] isDecided = new bool[6,6];
         for (int i = 0; i < q.GetLength(0); i++)
         {
             for (int j = 0; j < q.GetLength(1); j++)
             {
                 
-                List<int> ctr = new List<int> { i, j };
                 float evalVal = 0;
                 if (q[i, j] == -1)
                 {
                     evalVal = -1;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
                 if (i == j)
                 {
                     evalVal = -1;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
                 if (q[i, j] == 1)
                 {
                     evalVal = 1;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
                 if (q[i, j] == 0)
                 {
                     evalVal = 0;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
-                if (!WhoCheck[i, j])
+                if (!isDecided[i, j])
                 {
-                    List<int> ctr2 = new List<int> { i, j };
-                    evalVal = Check_Evaluation(ctr2, pl_score, clearScore, checkPL, nextPls[i]);
+                    List<int> ctr = new List<int> { i, j };
+                    evalVal = Check_Evaluation(ctr, pl_score, clearScore, checkPL, nextPls[i]);
                 }
                 q[i, j] = evalVal;
             }
@@ -736,8 +731,8 @@ public class GameManager : MonoBehaviour
                 //可能性の多い手を打つ方向に調整する
                 if (movableDirection.Count > 1)
                 {
-                    float num = 0;
-                    int num2 = movableDirection[0];
+                    float maxPlus = 0;
+                    int maxIndex = movableDirection[0];
                     foreach (int i in movableDirection)
                     {
                         float plus = 0;
@@ -748,14 +743,14 @@ public class GameManager : MonoBehaviour
                                 plus += q[i, j];
                             }
                         }
-                        if (num < plus)
+                        if (maxPlus < plus)
                         {
-                            num = plus;
-                            num2 = i;
+                            maxPlus = plus;
+                            maxIndex = i;
                         }
                     }
                     movableDirection.Clear();
-                    movableDirection.Add(num2);
+                    movableDirection.Add(maxIndex);
 
                 }
 
@@ -765,10 +760,10 @@ public class GameManager : MonoBehaviour
         }
 
         //最終的に決定した回転方向（整数）
-        int nonover0 = 0;
+        int choiceDir = 0;
         if (movableDirection.Count == 1)
         {
-            nonover0 = movableDirection[0];
+            choiceDir = movableDirection[0];
         }
         //候補が残っていない場合は戻り方向以外から強制的に1つ決める
         else if (movableDirection.Count == 0)
@@ -776,16 +771,16 @@ public class GameManager : MonoBehaviour
             List<int> dirs = new List<int> { 0, 1, 2, 3, 4, 5 };
             dirs.Remove((6 - backDir) % 6);
             int rnd = Random.Range(0, dirs.Count);
-            nonover0 = dirs[rnd];
+            choiceDir = dirs[rnd];
         }
         //複数の回転方向が残ってしまう場合はこの中から強制的に1つ決める
         else
         {
             int rnd = Random.Range(0, movableDirection.Count);
-            nonover0 = movableDirection[rnd];
+            choiceDir = movableDirection[rnd];
         }
 
-        return nonover0;
+        return choiceDir;
     }
 
     //評価値の算出
@@ -1333,14 +1328,10 @@ public class GameManager : MonoBehaviour
         float[] ers = new float[6];
         for (int i = 0; i < 6; i++)
         {
-            List<int> single = new List<int>();
-            single.Add(i);
-            List<int> ctr = single;
+            List<int> ctr = new List<int> { i };
 
-            float evaluationValue_one;
-            if (i == ((6 - backDir) % 6)) evaluationValue_one = -1;
-            else evaluationValue_one = Check_Evaluation(ctr, pl_score, clearScore, checkPL, nextPls[i]);
-            ers[i] = evaluationValue_one;
+            if (i == ((6 - backDir) % 6)) ers[i] = -1;
+            else ers[i] = Check_Evaluation(ctr, pl_score, clearScore, checkPL, nextPls[i]);
         }
         //6×6評価マトリクスをつくるのに必要なコード
         float[,] q = new float[6, 6];
@@ -1350,39 +1341,38 @@ public class GameManager : MonoBehaviour
         }
 
         //6×6の評価マトリクスを生成
-        bool[,] WhoCheck = new bool[6, 6];
+        bool[,] isDecided = new bool[6, 6];
 
         for (int i = 0; i < q.GetLength(0); i++)
         {
             for (int j = 0; j < q.GetLength(1); j++)
             {
 
-                List<int> ctr = new List<int> { i, j };
                 float evalVal = 0;
                 if (q[i, j] == -1)
                 {
                     evalVal = -1;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
                 if (i == j)
                 {
                     evalVal = -1;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
                 if (q[i, j] == 1)
                 {
                     evalVal = 1;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
                 if (q[i, j] == 0)
                 {
                     evalVal = 0;
-                    WhoCheck[i, j] = true;
+                    isDecided[i, j] = true;
                 }
-                if (!WhoCheck[i, j])
+                if (!isDecided[i, j])
                 {
-                    List<int> ctr2 = new List<int> { i, j };
-                    evalVal = Check_Evaluation(ctr2, pl_score, clearScore, checkPL, nextPls[i]);
+                    List<int> ctr = new List<int> { i, j };
+                    evalVal = Check_Evaluation(ctr, pl_score, clearScore, checkPL, nextPls[i]);
                 }
                 q[i, j] = evalVal;
             }
@@ -1514,8 +1504,8 @@ public class GameManager : MonoBehaviour
 
         if (movableDirection.Count > 1)
         {
-            float num = 0;
-            int num2 = movableDirection[0];
+            float maxPlus = 0;
+            int maxIndex = movableDirection[0];
             foreach (int i in movableDirection)
             {
                 float plus = 0;
@@ -1526,24 +1516,24 @@ public class GameManager : MonoBehaviour
                         plus += q[i, j];
                     }
                 }
-                if (num < plus)
+                if (maxPlus < plus)
                 {
-                    num = plus;
-                    num2 = i;
+                    maxPlus = plus;
+                    maxIndex = i;
                 }
             }
             movableDirection.Clear();
-            movableDirection.Add(num2);
+            movableDirection.Add(maxIndex);
 
         }
 
         //最終的に決定した回転方向（整数）
-        int nonover0 = 0;
+        int choiceDir = 0;
         if (movableDirection.Count == 1)
         {
-            nonover0 = movableDirection[0];
+            choiceDir = movableDirection[0];
         }
 
-        return nonover0;
+        return choiceDir;
     }
 }
