@@ -120,7 +120,7 @@ public class BallManager : MonoBehaviour
     private void GoalItem(bool isGoal)
     {
         GameManager gameManager = this.gameManager.GetComponent<GameManager>();
-        GameObject flyEffect = Instantiate(flyEffectObj) as GameObject;
+        GameObject flyEffect = Instantiate(flyEffectObj);
         flyEffect.transform.SetParent(gameManager.particleParent.transform, false);
         flyEffect.transform.position = this.transform.position;
         Vector3 goalPos = Vector3.zero;

@@ -913,9 +913,7 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.1f);
 
-        int isPushButton_MiniChrAnim;
-        isPushButton_MiniChrAnim = pl_turn * 3 + (int)MiniChrController_Anim_state.pushButton_ChrSort;
-        ImageMiniController_Anim(isPushButton_MiniChrAnim);
+        ImageMiniController_Anim(pl_turn * 3 + (int)MiniChrController_Anim_state.pushButton_ChrSort);
 
         MapGenerator mapGene = this.GetComponent<MapGenerator>();
 
@@ -1015,9 +1013,9 @@ public class GameManager : MonoBehaviour
     private void ItemGenerator()
     {
         MapGenerator map = GetComponent<MapGenerator>();
-        if ((int)Random.Range(0, 100) < generateProbability_reverse) map.GenerateItem(hexSize - 1, (int)GenerateItemNumber.reverse);
-        if ((int)Random.Range(0, 100) < generateProbability_skip) map.GenerateItem(hexSize - 1, (int)GenerateItemNumber.skip);
-        if ((int)Random.Range(0, 100) < generateProbability_double) map.GenerateItem(hexSize - 1, (int)GenerateItemNumber.BubleBonus);
+        if (Random.Range(0, 100) < generateProbability_reverse) map.GenerateItem(hexSize - 1, (int)GenerateItemNumber.reverse);
+        if (Random.Range(0, 100) < generateProbability_skip) map.GenerateItem(hexSize - 1, (int)GenerateItemNumber.skip);
+        if (Random.Range(0, 100) < generateProbability_double) map.GenerateItem(hexSize - 1, (int)GenerateItemNumber.BubleBonus);
     }
 
     //クリアまであと1点のプレイヤーを判定しフラグを返す
@@ -1054,10 +1052,10 @@ public class GameManager : MonoBehaviour
 
         //回っている間、回っている向きのボタンを押したようにハイライト化
         int imagejuji = 0; //ボタン番号に合わせてアニメーションを再生
-        int reverCheck = 0;
-        if (isR) reverCheck = (int)MiniChrController_Anim_state.pushButton_Right;
-        else reverCheck = (int)MiniChrController_Anim_state.pushButton_left;
-        imagejuji = pl_turn * 3 + reverCheck;
+        int pushButton = 0;
+        if (isR) pushButton = (int)MiniChrController_Anim_state.pushButton_Right;
+        else pushButton = (int)MiniChrController_Anim_state.pushButton_left;
+        imagejuji = pl_turn * 3 + pushButton;
 
         ImageMiniController_Anim(imagejuji);
 
@@ -1090,8 +1088,7 @@ public class GameManager : MonoBehaviour
     //ゲーム終了を検知する処理
     public bool Check_GameEnd()
     {
-        bool ret;
-        ret = false;
+        bool ret = false;
 
         //クリアラインを超えているプレイヤーがいるかをチェック、いるならその最大値をmax変数に保存
         int clearCheckValue = Mathf.Max(pl_score);
