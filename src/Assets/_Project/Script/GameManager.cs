@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour
     // セッティング設定を保存
     private void OnApplicationQuit()
     {
-        GameSetting.Save_ChangeSetting_isON(0);
+        GameSetting.Save_ChangeSetting_isON((int)result_SettingIsON.first);
         GameSetting.Save_Setting(pl_num, hexSize, clearScore_def, difficultyNum);
     }
 
@@ -183,17 +183,17 @@ public class GameManager : MonoBehaviour
         //Difficulty
         switch (difficultyNum)
         {
-            case 0:
+            case (int)DifficultyNum.easy:
                 Image_Difficulty[0].GetComponent<Image>().enabled = true;
                 Image_Difficulty[1].GetComponent<Image>().enabled = false;
                 Image_Difficulty[2].GetComponent<Image>().enabled = false;
                 break;
-            case 1:
+            case (int)DifficultyNum.normal:
                 Image_Difficulty[0].GetComponent<Image>().enabled = false;
                 Image_Difficulty[1].GetComponent<Image>().enabled = true;
                 Image_Difficulty[2].GetComponent<Image>().enabled = false;
                 break;
-            case 2:
+            case (int)DifficultyNum.hard:
                 Image_Difficulty[0].GetComponent<Image>().enabled = false;
                 Image_Difficulty[1].GetComponent<Image>().enabled = false;
                 Image_Difficulty[2].GetComponent<Image>().enabled = true;
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
                 Image_Difficulty[0].GetComponent<Image>().enabled = true;
                 Image_Difficulty[1].GetComponent<Image>().enabled = false;
                 Image_Difficulty[2].GetComponent<Image>().enabled = false;
-                difficultyNum = 0;
+                difficultyNum = (int)DifficultyNum.easy;
                 break;
         }
 
@@ -684,7 +684,7 @@ public class GameManager : MonoBehaviour
 
         switch (difficultyNum)
         {
-            case 0:
+            case (int)DifficultyNum.easy:
                 //いくら条件を緩めても勝てない手を打つ場合がある。
 
                 if (movableDirection.Count > 1)
@@ -705,7 +705,7 @@ public class GameManager : MonoBehaviour
                 }
                 break;
 
-            case 1:
+            case (int)DifficultyNum.normal:
                 //いくら条件を緩めても勝てない手を打つ場合がある。
 
                 if (movableDirection.Count > 1)
@@ -727,7 +727,7 @@ public class GameManager : MonoBehaviour
 
                 break;
 
-            case 2:
+            case (int)DifficultyNum.hard:
                 //可能性の多い手を打つ方向に調整する
                 if (movableDirection.Count > 1)
                 {
@@ -1157,20 +1157,20 @@ public class GameManager : MonoBehaviour
         string tx = "Winner\nis\n";
         switch (clearPLnum)
         {
-            case 0: tx += "Blue!"; break;
-            case 1: tx += "Green!"; break;
-            case 2: tx += "Red!"; break;
-            case 3: tx += "Yellow!"; break;
+            case (int)ThisGamePlayerNum.player1: tx += "Blue!"; break;
+            case (int)ThisGamePlayerNum.player2: tx += "Green!"; break;
+            case (int)ThisGamePlayerNum.player3: tx += "Red!"; break;
+            case (int)ThisGamePlayerNum.player4: tx += "Yellow!"; break;
         }
 
         //勝者の色を設定
         Color wColor = Color.white;
         switch (clearPLnum)
         {
-            case 0: wColor = Color.blue; break;
-            case 1: wColor = Color.green; break;
-            case 2: wColor = Color.red; break;
-            case 3: wColor = Color.yellow; break;
+            case (int)ThisGamePlayerNum.player1: wColor = Color.blue; break;
+            case (int)ThisGamePlayerNum.player2: wColor = Color.green; break;
+            case (int)ThisGamePlayerNum.player3: wColor = Color.red; break;
+            case (int)ThisGamePlayerNum.player4: wColor = Color.yellow; break;
         }
         textGameWinner.GetComponent<Text>().text = tx;
         textGameWinner.GetComponent<Text>().color = wColor;
