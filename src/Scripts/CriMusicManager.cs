@@ -26,7 +26,7 @@ public class CriMusicManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Cir楽曲を再生するのに必要
+    /// CRI楽曲を再生するのに必要
     /// </summary>
     public void Music_AttachFader()
     {
