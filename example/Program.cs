@@ -51,15 +51,20 @@ public static class Program
         {
             MethodInfo method = m.GetType().GetMethods().FirstOrDefault(x => x.Name == words[1] && x.GetParameters().Length == words.Length - 2);
             if (method == null) continue;
-            object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             try
             {
+                object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 object result = method.Invoke(m, args);
                 if (method.ReturnType != typeof(void)) Console.WriteLine(words[1] + " returned " + result);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                //引数が型に変換できない
+                Console.WriteLine("bad argument for " + words[1] + ": " + e.Message);
             }
             return;
         }

@@ -186,11 +186,6 @@ namespace UnityEngine
             return children.ToList().GetEnumerator();
         }
 
-        public Transform Find(string childName)
-        {
-            return children.FirstOrDefault(c => c.name == childName);
-        }
-
         public Vector3 position
         {
             get { return parent == null ? localPosition : parent.TransformPoint(localPosition); }

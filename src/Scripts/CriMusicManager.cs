@@ -128,6 +128,8 @@ public class CriMusicManager : MonoBehaviour
         }
 
         SaveSetting_ListVol();
+        //ムート中は音量を覚えたまま0に戻す
+        if (isMusicMute) Music_LoadSetting_Mute(true);
     }
 
     public void Music_Pause()
@@ -214,7 +216,7 @@ public class CriMusicManager : MonoBehaviour
     {
         foreach (Transform child in musicParent.transform)
         {
-            GameObject childObject = musicParent.transform.Find(child.name).gameObject;
+            GameObject childObject = child.gameObject;
             musicFiles.Add(childObject);
         }
     }
